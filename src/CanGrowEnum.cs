@@ -1,0 +1,5 @@
+public enum CanGrowEnum
+{
+  Default,
+  Waterless
+}

@@ -1,0 +1,5 @@
+public enum CanPlantEnum
+{
+  Default,
+  Cactus
+}

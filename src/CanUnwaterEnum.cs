@@ -1,0 +1,12 @@
+public enum CanUnwaterEnum
+{
+  /**
+    Can unwater mature crop.
+  */
+  Default,
+
+  /**
+    Cannot unwater mature plant. 
+  */
+  CantWater,
+};

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// Use this attribute to display serialized variables as read-only in the
+// inspector
+public class ReadOnlyAttribute : PropertyAttribute {}
