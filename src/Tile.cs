@@ -119,9 +119,9 @@ public class Tile : MonoBehaviour
         if(cropInst != null && cropInst.CanGrow(this)) {
             if(this.stage < this.occupyingPlant.NumDays) {
                 this.stage++;
-                VfxManager.PlayParticleEffect("Sparkles", this.coordinates, doSmoke: false);  
+                VfxManager.PlayParticleEffect("Sparkles", this.coordinates, infinite: false);  
                 if( IsReadyToHarvest(true) && this.glowParticlesInstanceID == -1 ) {
-                    this.glowParticlesInstanceID = VfxManager.PlayParticleEffect("Glow", this.coordinates, doSmoke: true);
+                    this.glowParticlesInstanceID = VfxManager.PlayParticleEffect("Glow", this.coordinates, infinite: true);
                 }
             }
         }
@@ -244,7 +244,7 @@ public class Tile : MonoBehaviour
                         break;
                 }
                 crop.OnPlant( this );
-                VfxManager.PlayParticleEffect("Dirt", this.coordinates, doSmoke: false);
+                VfxManager.PlayParticleEffect("Dirt", this.coordinates, infinite: false);
                 AkSoundEngine.PostEvent("Play_PlantingSmall", gameObject);
                 return true;
             }
@@ -265,7 +265,7 @@ public class Tile : MonoBehaviour
     public bool SetStage(int inputStage) {
         this.stage = inputStage;
         if(IsReadyToHarvest(true) && this.glowParticlesInstanceID == -1) {
-            this.glowParticlesInstanceID = VfxManager.PlayParticleEffect("Glow", this.coordinates, doSmoke: true);
+            this.glowParticlesInstanceID = VfxManager.PlayParticleEffect("Glow", this.coordinates, infinite: true);
         }
         return true;
     }
@@ -273,10 +273,10 @@ public class Tile : MonoBehaviour
     private IEnumerator DelayIncreaseStage(float delay) {
         yield return new WaitForSeconds(delay);
         this.stage++;
-        VfxManager.PlayParticleEffect("Sparkles", this.coordinates, doSmoke: false);  
+        VfxManager.PlayParticleEffect("Sparkles", this.coordinates, infinite: false);  
         AkSoundEngine.PostEvent("Play_CropPop", gameObject);
         if(IsReadyToHarvest(true) && this.glowParticlesInstanceID == -1) {
-            this.glowParticlesInstanceID = VfxManager.PlayParticleEffect("Glow", this.coordinates, doSmoke: true);
+            this.glowParticlesInstanceID = VfxManager.PlayParticleEffect("Glow", this.coordinates, infinite: true);
         }
         yield return null;
     }
