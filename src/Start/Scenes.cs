@@ -234,7 +234,7 @@ public class Scenes
     public void Credits()
     {
         GameObject canvas = Canvas();
-        CreditsScroll scroll = Text("CreditsText", canvas, 960, -920, "Credits / / Thanks for playing!", 1000, 4000).gameObject.AddComponent<CreditsScroll>();
+        CreditsScroll scroll = Text("CreditsText", canvas, 960, -920, "Credits\n\nThanks for playing!", 1000, 4000).gameObject.AddComponent<CreditsScroll>();
         scroll.ReferencePoint = Ui("ReferencePoint", canvas, 960, 0, 10, 10);
         scroll.PivotPoint = Ui("PivotPoint", canvas, 960, -2920, 10, 10);
         scroll.pressEnterToSkip = Text("PressEnterToSkip", canvas, 960, 60, "Press Enter to skip").gameObject;
