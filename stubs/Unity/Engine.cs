@@ -12,7 +12,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Player.deltaTime;
-        public static float time => (float)Player.time;
     }
 
     public enum KeyCode

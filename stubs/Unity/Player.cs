@@ -12,6 +12,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -85,7 +86,7 @@ namespace UnityEngine
             string line;
             while (running && (line = input.ReadLine()) != null)
             {
-                Command(line);
+                Guard(() => Command(line));
             }
         }
 
@@ -100,7 +101,7 @@ namespace UnityEngine
             {
                 case "key":
                     KeyCode[] keys = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(Key).ToArray();
-                    Array.ForEach(keys, key => Input.down.Add(key));
+                    Input.down.UnionWith(keys);
                     Input.held.UnionWith(keys);
                     Frame();
                     Input.held.ExceptWith(keys);
@@ -112,7 +113,7 @@ namespace UnityEngine
                 case "rclick":
                     if (words.Length > 2)
                     {
-                        Input.mousePosition = new Vector3(float.Parse(words[1]), float.Parse(words[2]));
+                        Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
                     }
                     if (words[0] == "move")
                     {
@@ -135,7 +136,7 @@ namespace UnityEngine
                     Frame();
                     break;
                 case "wait":
-                    for (int i = (int)Math.Ceiling(float.Parse(words[1]) / deltaTime); i > 0 && running; i--)
+                    for (int i = (int)Math.Ceiling(float.Parse(words[1], CultureInfo.InvariantCulture) / deltaTime); i > 0 && running; i--)
                     {
                         Frame();
                     }
@@ -177,7 +178,7 @@ namespace UnityEngine
             return char.IsLetter(word[0]) && Enum.TryParse(word, true, out KeyCode key) ? key : KeyCode.None;
         }
 
-        public static void Frame()
+        private static void Frame()
         {
             if (loadQueue.Count > 0)
             {
