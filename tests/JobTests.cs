@@ -43,17 +43,19 @@ public class JobTests
     public void MainMenuOpensEachPartAndAsksBeforeQuitting()
     {
         using GameRun run = new GameRun();
-        run.Type("key space\nclick 960 600\nwait 0.1");
+        run.Type("key space\nclick 960 300");
+        Assert.True(GameObject.Find("QuitPopup").activeSelf);
+        run.Type("click 1100 480\nclick 960 600\nwait 0.1");
         Assert.Equal("LevelSelect", Player.scene);
         run.Type("click 160 80\nclick 960 500\nwait 0.1");
         Assert.Equal("Editor", Player.scene);
         run.Type("click 1760 100\nclick 960 400\nwait 1");
         Assert.Equal("Credits", Player.scene);
-        run.Type("key enter\nclick 960 300\nwait 0.1");
-        Assert.True(GameObject.Find("QuitPopup").activeSelf);
-        run.Type("click 1100 480\nclick 960 700\nwait 0.1");
+        run.Type("key enter\nclick 960 700\nwait 0.1");
         Assert.Equal("Level_001", Game.level.name);
-        run.Type("key esc\nclick 960 600\nclick 820 480\nwait 0.1\nclick 960 300\nclick 820 480");
+
+        using GameRun quit = new GameRun();
+        quit.Type("key space\nclick 960 300\nclick 820 480");
         Assert.False(Player.running);
     }
 
@@ -118,8 +120,9 @@ public class JobTests
     public void WateringCanWatersATileAndItsGhostShowsTheCost()
     {
         using GameRun run = new GameRun();
-        run.Level(1).Type($"key e\nmove {At(1, 1)}");
+        run.Level(1).Type($"key e\nmove {At(1, 1)}\nwait 1");
         Assert.Equal(3, Game.potentialWater);
+        Assert.Equal(3, Find<Slider>("WaterMeter").value, 2);
         run.Type($"click {At(1, 1)}\nclick {At(1, 1)}");
         Assert.True(Tile(1, 1).GetWatered());
         Assert.Equal("WetSoil (Instance)", Tile(1, 1).GetComponent<Renderer>().material.name);
@@ -179,16 +182,19 @@ public class JobTests
     }
 
     [Fact]
-    public void FinalDayWithNothingToHarvestBelowQuotaFails()
+    public void FinalDayWithNothingToHarvestBelowQuotaFailsAndRetryStartsAgain()
     {
         using GameRun run = new GameRun();
         run.Level(1).Type("click 1760 1010\nwait 3\nclick 1760 1010\nwait 3\nclick 1760 1010\nwait 0.1");
         Assert.True(GameObject.Find("LevelFailedPopup").activeSelf);
         Assert.Null(GameObject.Find("LevelCompletePopup"));
+        run.Type("click 960 340\nwait 5");
+        Assert.Equal("Day 1/3", Text("DayCounter"));
+        Assert.Contains("Play_PopupOut on RetryFail", run.Output);
     }
 
     [Fact]
-    public void PopupsLeadToTheNextLevelOrARetryAndTheLastLevelToTheCredits()
+    public void NextLevelLeadsOnAndTheLastLevelToTheCredits()
     {
         using GameRun run = new GameRun();
         run.WinFirstLevel().Type("click 1080 340\nwait 2.5");
@@ -198,15 +204,6 @@ public class JobTests
         Assert.Equal("Level_002", Game.level.name);
         run.Type("key `\nkey n\nwait 3\nkey n\nwait 3");
         Assert.Equal("Credits", Player.scene);
-    }
-
-    [Fact]
-    public void RetryFromTheFailedPopupRestartsTheLevel()
-    {
-        using GameRun run = new GameRun();
-        run.Level(1).Type("click 1760 1010\nwait 3\nclick 1760 1010\nwait 3\nclick 1760 1010\nwait 0.1\nclick 960 340\nwait 5");
-        Assert.Equal("Day 1/3", Text("DayCounter"));
-        Assert.Contains("Play_PopupOut on RetryFail", run.Output);
     }
 
     [Fact]

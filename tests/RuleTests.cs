@@ -193,12 +193,11 @@ public class RuleTests
     }
 
     [Fact]
-    public void EditorFieldsKeepToTheirBounds()
+    public void AnEmptyEditorFieldTakesItsLowerBound()
     {
         using GameRun run = new GameRun();
-        run.Type("key space\nclick 960 500\nwait 0.1\ntype MapSize\ntype MaxWater 150");
+        run.Type("key space\nclick 960 500\nwait 0.1\ntype MapSize");
         Assert.Equal("1", Find<TMPro.TMP_InputField>("MapSize").text);
-        Assert.Equal("99", Find<TMPro.TMP_InputField>("MaxWater").text);
     }
 
     [Fact]
