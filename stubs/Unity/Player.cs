@@ -90,7 +90,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Command(string line)
+        private static void Command(string line)
         {
             string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
