@@ -396,16 +396,15 @@ namespace UnityEngine
             {
                 if (go.transform.parent == null && go.activeSelf)
                 {
-                    Show(go, 0);
+                    Show(go, 0, Camera.main);
                 }
             }
         }
 
         // each active object with its place on the screen, its texts, art, values and buttons
-        private static void Show(GameObject go, int depth)
+        private static void Show(GameObject go, int depth, Camera camera)
         {
             Vector3 p = go.transform.position;
-            Camera camera = Camera.main;
             if (!(go.transform is RectTransform) && camera)
             {
                 p = camera.WorldToScreenPoint(p);
@@ -420,7 +419,7 @@ namespace UnityEngine
             {
                 if (go.transform.GetChild(i).gameObject.activeSelf)
                 {
-                    Show(go.transform.GetChild(i).gameObject, depth + 1);
+                    Show(go.transform.GetChild(i).gameObject, depth + 1, camera);
                 }
             }
         }
