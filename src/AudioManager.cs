@@ -107,7 +107,7 @@ public class AudioManager : MonoBehaviour
         string trackName = "LM";
 
         int newTrackNumber = currentTrackNumber;
-        while(newTrackNumber == currentTrackNumber)
+        while(newTrackNumber == currentTrackNumber && numberOfLevelTracks > 1)
         {
             newTrackNumber = UnityEngine.Random.Range(1, numberOfLevelTracks + 1);
         }

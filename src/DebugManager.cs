@@ -106,7 +106,7 @@ public class DebugManager : MonoBehaviour
                 Debug.Log("GameManager Not Found! You must be in game to use this cheat!");
             }
 
-            if (Input.GetKeyDown(KeyCode.B))
+            if (Input.GetKeyDown(KeyCode.B) && gameStateManager.currentLevelNumber > 1)
             {
                 gameStateManager.LoadLevel(gameStateManager.currentLevelNumber - 1);
             }
@@ -121,7 +121,7 @@ public class DebugManager : MonoBehaviour
                 gameStateManager.RestartLevel();
             }
 
-            if (Input.GetKey(KeyCode.L))
+            if (Input.GetKeyDown(KeyCode.L))
             {
                 PlayerPrefs.DeleteAll();
                 PlayerPrefs.SetInt("SaveVersion", gameStateManager.SaveVersion);

@@ -27,6 +27,7 @@ public class EditorManager : MonoBehaviour
     private List<Seed> availableCrops;
     private List<CropState> startCrops;
     private TileMap tileMap;
+    private float cameraSize;
 
 
 
@@ -46,6 +47,7 @@ public class EditorManager : MonoBehaviour
         {
             axis = mapSize.y;
         }
+        cameraSize = MainCamera.GetComponent<Camera>().orthographicSize;
         if (axis > 4)
         {
             MainCamera.GetComponent<Camera>().orthographicSize += (axis - 4) * .6f;
@@ -105,6 +107,7 @@ public class EditorManager : MonoBehaviour
         {
             axis = mapSize.y;
         }
+        MainCamera.GetComponent<Camera>().orthographicSize = cameraSize;
         if(axis > 4)
         {
             MainCamera.GetComponent<Camera>().orthographicSize += (axis - 4) * .6f;
@@ -136,7 +139,7 @@ public class EditorManager : MonoBehaviour
         int val = 0;
         if (input != "")
         {
-            val = int.Parse(input);
+            int.TryParse(input, out val);
         }
 
         if(val < lower)

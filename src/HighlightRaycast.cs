@@ -54,7 +54,7 @@ public class HighlightRaycast : MonoBehaviour
         shouldbeColor = color;
         float uiFactor = isUi ? -1 : 1;
         highlightColor = new Color(color.r + uiFactor * HighlightFactor, 
-            color.g + uiFactor * HighlightFactor, color.b + uiFactor * HighlightFactor);
+            color.g + uiFactor * HighlightFactor, color.b + uiFactor * HighlightFactor, color.a);
     }
 
     Color GetColor()

@@ -54,7 +54,7 @@ public class NextDayButtonTexture : MonoBehaviour
 
         TileMap map = gameManager.GetTileMap();
 
-        for(int row = 0; row < map.height; row ++)
+        for(int row = 0; row < map.width; row ++)
         {
             for (int col = 0; col < map.height; col++)
             {

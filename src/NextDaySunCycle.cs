@@ -95,7 +95,10 @@ public class NextDaySunCycle : MonoBehaviour
             currentColor.r += delta;
             currentColor.g += delta;
             SetColor(currentColor);
-            SetSunCycleImgOffset(SunCycleImage.GetComponent<RawImage>().uvRect.y - uvPerSecond * Time.deltaTime);
+            if (SunCycleImage)
+            {
+                SetSunCycleImgOffset(SunCycleImage.GetComponent<RawImage>().uvRect.y - uvPerSecond * Time.deltaTime);
+            }
             timeToRotate -= Time.deltaTime;
             if (timeToRotate <= 0.0f)
             {

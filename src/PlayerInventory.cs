@@ -338,7 +338,7 @@ public class PlayerInventory : MonoBehaviour
                     case Crop.Rotation.South:
                     case Crop.Rotation.West:
                         Crop.Rotation next = seed.crop.rotation + 1;
-                        if (Crop.Rotation.West <= next)
+                        if (Crop.Rotation.West < next)
                         {
                             next = Crop.Rotation.North;
                         }

@@ -46,6 +46,7 @@ public class TileMap
         }
 
         public static iterator operator++(iterator it) {
+            it = new iterator(it.x, it.y);
             it.x++;
             if(it.x >= TileMap.instance.width) {
                 it.x = 0;
@@ -55,6 +56,7 @@ public class TileMap
         }
 
         public static iterator operator--(iterator it) {
+            it = new iterator(it.x, it.y);
             it.x--;
             if(it.x < 0) {
                 it.x = TileMap.instance.width - 1;
@@ -111,17 +113,19 @@ public class TileMap
 
 
     
-    public TileMap(int size) {
+    public TileMap(int size, GameObject prefab) {
         this.height = size;
         this.width = size;
+        this.TilePrefab = prefab;
         this.tiles = new Tile[width, height];
         TileMap.instance = this;
         InitializeTiles();
     }
 
-    public TileMap(int width, int height) {
+    public TileMap(int width, int height, GameObject prefab) {
         this.width = width;
         this.height = height;
+        this.TilePrefab = prefab;
         this.tiles = new Tile[width, height];
         TileMap.instance = this;
         InitializeTiles();

@@ -2,12 +2,13 @@ using UnityEngine;
 
 public class TileMapTester : MonoBehaviour
 {
+    public GameObject TilePrefab;
     private TileMap testMap;
 
     // Start is called before the first frame update
     void Start()
     {
-        testMap = new TileMap(3);
+        testMap = new TileMap(3, TilePrefab);
     }
 
     // Update is called once per frame

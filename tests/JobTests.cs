@@ -154,6 +154,12 @@ public class JobTests
         Assert.False(Tile(0, 0).GetWatered());
         Assert.Equal("Day 2/3", Text("DayCounter"));
         Assert.True(Game.NextDayButton.interactable);
+
+        // a sun without its cycle image
+        GameObject.FindWithTag("Sun").GetComponent<NextDaySunCycle>().SunCycleImage = null;
+        run.Type("click 1760 1010\nwait 3");
+        Assert.Equal("Day 3/3", Text("DayCounter"));
+        Assert.True(Game.NextDayButton.interactable);
     }
 
     [Fact]
@@ -182,8 +188,16 @@ public class JobTests
     }
 
     [Fact]
-    public void FinalDayWithNothingToHarvestBelowQuotaFailsAndRetryStartsAgain()
+    public void FinalDayBelowQuotaFailsAndRetryStartsAgain()
     {
+        using GameRun harvest = new GameRun();
+        harvest.Level(1);
+        string water = $"key e\nclick {At(0, 0)}\nclick 1760 1010\nwait 3\n";
+        harvest.Type($"key 1\nclick {At(0, 0)}\n" + water + water + "click 1760 1010\nwait 4");
+        Assert.Equal(2, Game.money);
+        Assert.True(GameObject.Find("LevelFailedPopup").activeSelf);
+        Assert.Null(GameObject.Find("LevelCompletePopup"));
+
         using GameRun run = new GameRun();
         run.Level(1).Type("click 1760 1010\nwait 3\nclick 1760 1010\nwait 3\nclick 1760 1010\nwait 0.1");
         Assert.True(GameObject.Find("LevelFailedPopup").activeSelf);
@@ -244,6 +258,8 @@ public class JobTests
         Assert.Equal("1", Find<TMP_InputField>("MaxDays").text);
         run.Type("click 620 900\nclick 620 800\nclick 620 700\nwait 0.1");
         Assert.Equal(81, GameObject.FindGameObjectsWithTag("SoilTile").Length);
+        run.Type("click 620 900\nwait 0.1");
+        Assert.Equal(8, Camera.main.orthographicSize, 3);
         Assert.Equal("X 9", Text("MapSizeY"));
         run.Type("click 1760 300\nclick 1760 200\nwait 0.1");
         Assert.Equal("EditorLevel", Player.scene);
@@ -267,8 +283,9 @@ public class JobTests
         Assert.Equal(0, Game.money);
         run.Type("key n\nwait 3");
         Assert.Equal("Level_002", Game.level.name);
-        run.Type("key b\nwait 3");
+        run.Type("key b\nwait 3\nkey b\nwait 3");
         Assert.Equal("Level_001", Game.level.name);
+        Assert.Equal(0, Find<GameStateManager>("GameStateManager").fadeImage.alpha, 2);
         PlayerPrefs.SetInt("Level_001Score", 5);
         run.Type("key l\nwait 0.1");
         Assert.Equal("MainMenu", Player.scene);
@@ -288,6 +305,11 @@ public class JobTests
             "Play_NewDay", "Play_CropPop", "Play_Harvest", "Play_Coins", "state GameStates = Win", "Play_Star1", "Play_Star2"
         };
         Assert.All(expected, sound => Assert.Contains("[wwise] " + sound, run.Output));
+
+        using GameRun oneTrack = new GameRun();
+        Find<AudioManager>("AudioManager").numberOfLevelTracks = 1;
+        Assert.True(System.Threading.Tasks.Task.Run(() => oneTrack.Level(1)).Wait(10000));
+        Assert.Contains("[wwise] state GameStates = LM1", oneTrack.Output);
     }
 
     [Fact]

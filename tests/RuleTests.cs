@@ -117,6 +117,9 @@ public class RuleTests
         run.Type($"key 2\nkey r\nclick {At(2, 1)}");
         Assert.Same(Tile(2, 1), Game.GetTileMap().GetPivotTile(Tile(3, 1)));
         Assert.Equal("1/2", SeedCount(1));
+        corn.rotation = Crop.Rotation.South;
+        run.Type("key r");
+        Assert.Equal(Crop.Rotation.West, corn.rotation);
         Tile(1, 1).SetOccupyingPlant(null);
         Assert.True(Tile(1, 2).IsAvailable());
     }
@@ -204,6 +207,8 @@ public class RuleTests
     public void NextDayButtonLooksReadyOnlyWhenNoMoveIsLeft()
     {
         using GameRun run = new GameRun();
+        // on a board taller than it is wide
+        Find<GameStateManager>("GameStateManager").levelList.levels[0].mapSize = new Vector2Int(2, 3);
         run.Level(1);
         Image button = Find<Image>("NextDayButton");
         Assert.Equal("NextDay", button.sprite.name);

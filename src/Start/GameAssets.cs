@@ -16,7 +16,8 @@ public class GameAssets
 
     public static GameAssets Load(string path)
     {
-        JsonElement root = JsonDocument.Parse(File.ReadAllText(path)).RootElement;
+        using JsonDocument document = JsonDocument.Parse(File.ReadAllText(path));
+        JsonElement root = document.RootElement;
         GameAssets assets = new GameAssets();
 
         // crops are referenced by name, so all of them exist before any is filled in
