@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameRun;
 
-// The rules that the jobs rest on, in a level as the game sets it up.
+// The rules that play rests on, in a level as the game sets it up.
 public class RuleTests
 {
     // the level's crop, as the inventory holds it

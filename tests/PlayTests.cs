@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 using static GameRun;
 
-// One test for each job of the game, played through its scenes with typed commands.
-public class JobTests
+// One test for each part of the game, played through its scenes with typed commands.
+public class PlayTests
 {
     [Fact]
     public void StartResetsAnOldSaveAndLoadsTheSplash()
