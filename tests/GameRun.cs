@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -40,11 +41,15 @@ public sealed class GameRun : IDisposable
     }
 
     // the first level's wheat planted, watered twice and left to its final day: $8 of $4 to $10
-    public GameRun WinFirstLevel()
+    public GameRun WinFirstLevel() => GrowFirstLevel(4);
+
+    // wheat planted on that many of the first level's tiles, watered twice and left to its final day, $2 each
+    public GameRun GrowFirstLevel(int wheat)
     {
         Level(1);
-        string water = $"key e\nclick {At(0, 0)}\nclick {At(1, 0)}\nclick {At(2, 0)}\nclick {At(0, 1)}\nclick 1760 1010\nwait 3\n";
-        return Type($"key 1\nclick {At(0, 0)}\nclick {At(1, 0)}\nclick {At(2, 0)}\nclick {At(0, 1)}\n" + water + water + "click 1760 1010\nwait 4");
+        string tiles = string.Concat(new[] { At(0, 0), At(1, 0), At(2, 0), At(0, 1) }.Take(wheat).Select(at => $"click {at}\n"));
+        string water = "key e\n" + tiles + "click 1760 1010\nwait 3\n";
+        return Type("key 1\n" + tiles + water + water + "click 1760 1010\nwait 4");
     }
 
     public static GameManager Game => Find<GameManager>("GameManager");

@@ -191,9 +191,7 @@ public class PlayTests
     public void FinalDayBelowQuotaFailsAndRetryStartsAgain()
     {
         using GameRun harvest = new GameRun();
-        harvest.Level(1);
-        string water = $"key e\nclick {At(0, 0)}\nclick 1760 1010\nwait 3\n";
-        harvest.Type($"key 1\nclick {At(0, 0)}\n" + water + water + "click 1760 1010\nwait 4");
+        harvest.GrowFirstLevel(1);
         Assert.Equal(2, Game.money);
         Assert.True(GameObject.Find("LevelFailedPopup").activeSelf);
         Assert.Null(GameObject.Find("LevelCompletePopup"));
