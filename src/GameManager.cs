@@ -228,7 +228,7 @@ public class GameManager : MonoBehaviour
                 action.Invoke();
             }
 
-            // This code slowly harvests all harvestable tiles at the same time then opens up the level complete or failed menu
+            // This code slowly harvests all harvestable tiles at the same time then opens up the level complete menu
             List<Tile> harvestableTiles = new List<Tile>();
             for (TileMap.iterator i = tileMap.begin(); i != tileMap.end(); ++i)
             {
@@ -258,19 +258,17 @@ public class GameManager : MonoBehaviour
 
                 // cycles through the available tiles that can be harvested so we don't harvest the same tile twice
                 float delay = 0.0f;
-                int harvestMoney = money;
                 for (int i = 0; i < harvestables; i++)
                 {
                     int index = Random.Range(0, harvestableTiles.Count);
                     Tile tile = harvestableTiles[index];
                     harvestableTiles.RemoveAt(index);
-                    harvestMoney += tile.GetOccupyingPlant().Value;
 
                     StartCoroutine(DelayHarvest(tile, delay));
                     delay += harvestTime;
                 }
 
-                StartCoroutine(DelayLevelCompletePopup(harvestTime * harvestables, harvestMoney >= level.quota ? LevelCompletePopup : LevelFailedPopup));
+                StartCoroutine(DelayLevelCompletePopup(harvestTime * harvestables));
             }
             else
             {
@@ -375,11 +373,11 @@ public class GameManager : MonoBehaviour
     }
 
     ///////////////////// Delay displaying the end menu
-    IEnumerator DelayLevelCompletePopup(float delay, GameObject popup)
+    IEnumerator DelayLevelCompletePopup(float delay)
     {
         yield return new WaitForSeconds(delay);
 
-        popup.SetActive(true);
+        LevelCompletePopup.SetActive(true);
 
         yield return null;
     }

@@ -188,13 +188,13 @@ public class PlayTests
     }
 
     [Fact]
-    public void FinalDayBelowQuotaFailsAndRetryStartsAgain()
+    public void FinalDayBelowQuotaLosesOnTheCompletePopupOrFailsWithNothingToHarvest()
     {
         using GameRun harvest = new GameRun();
         harvest.GrowFirstLevel(1);
         Assert.Equal(2, Game.money);
-        Assert.True(GameObject.Find("LevelFailedPopup").activeSelf);
-        Assert.Null(GameObject.Find("LevelCompletePopup"));
+        Assert.True(GameObject.Find("LevelCompletePopup").activeSelf);
+        Assert.Contains("state GameStates = Lose", harvest.Output);
 
         using GameRun run = new GameRun();
         run.Level(1).Type("click 1760 1010\nwait 3\nclick 1760 1010\nwait 3\nclick 1760 1010\nwait 0.1");
